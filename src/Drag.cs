@@ -1,0 +1,85 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Horizontal drag for a "MenuCountry" item, pushing its neighbours by half a screen width.
+/// </summary>
+public class Drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+{
+    private bool dragging;
+    private int id;
+    private GameObject[] country;
+    public void OnEndDrag(PointerEventData eventData)
+    {
+        // Flag values are set the reverse of their handler names: true after the drag ends, false
+        // while dragging.
+        dragging = true;
+        Debug.Log("Begin");
+
+    }
+
+
+
+    public void OnBeginDrag(PointerEventData eventData)
+    {
+        dragging = false;
+        Debug.Log("End");
+
+    }
+
+    public void OnDrag(PointerEventData eventData)
+    {
+        // Follows the pointer on x only; y stays fixed.
+        Vector2 navinormal = new Vector2(Camera.main.ScreenToWorldPoint(eventData.position).x, transform.position.y);
+        transform.position = navinormal;
+
+        if (id == 0)
+        {
+            if (id + 1 < country.Length)
+            {
+                // Adds half a screen width each drag event, so neighbours keep moving right while
+                // dragging.
+                country[id + 1].transform.localPosition = new Vector2(country[id + 1].transform.localPosition.x + (Screen.width / 2), country[id + 1].transform.localPosition.y);
+            }
+        }
+        else
+        {
+            country[id - 1].transform.localPosition = new Vector2(country[id - 1].transform.localPosition.x + (Screen.width / 2), country[id - 1].transform.localPosition.y);
+            if (id + 1 < country.Length)
+            {
+                country[id + 1].transform.localPosition = new Vector2(country[id + 1].transform.localPosition.x + (Screen.width / 2), country[id + 1].transform.localPosition.y);
+            }
+        }
+
+
+
+    }
+
+    public bool isDragging()
+    {
+        return dragging;
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+        country = GameObject.FindGameObjectsWithTag("MenuCountry");
+        for (int i = 0; i < country.Length; i++)
+        {
+            // Index depends on FindGameObjectsWithTag order, which is not guaranteed stable.
+            if (country[i] == this.gameObject)
+            {
+                id = i;
+                Debug.Log(id + " " + this.name);
+                break;
+            }
+
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,264 @@
+using System;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Dress-up item: dragging a panel original spawns a copy on the character, which snaps into place
+/// if dropped close enough.
+/// </summary>
+public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+{
+
+    private GameObject copy;
+    private GameObject parent;
+    public Vector2 position;
+
+    private Vector2 coord;
+
+    private Vector3 scale = new Vector3(1, 1);
+
+    private double distance;
+    private Vector3 pos;
+
+    private bool originobj;
+    private int type_move;
+    private GameObject origin;
+    private bool debug;
+
+
+
+
+    public void OnMouseDown()
+    {
+
+        //для всех
+        if (this.name.IndexOf("(") == -1)
+        {
+            if (debug)
+            {
+                GameObject[] hair = GameObject.FindGameObjectsWithTag(this.tag);
+                for (int i = 0; i < hair.Length; i++)
+                {
+                    bool cop = hair[i].GetComponent<Draggable>().IsCopyObj();
+                    if (cop)
+                    {
+                        Debug.Log(hair[i].name + " Координаты: " + hair[i].transform.localPosition);
+                        hair[i].GetComponent<Draggable>().SetTypeMove(0);
+                    }
+                }
+            }
+
+            // The copy is created under the character's parent, then moved under the object whose
+            // name equals its tag.
+            copy = Instantiate(gameObject, transform.position, transform.rotation, parent.transform.parent);
+            copy.GetComponent<Draggable>().SetCopyObj(true);
+            copy.GetComponent<Draggable>().SetOriginObj(this.gameObject);
+            // Pushes the original to z -10 so it draws in front.
+            transform.position = new Vector3(transform.position.x, transform.position.y, -10);
+
+            copy.transform.localScale = scale;
+            copy.transform.SetParent(GameObject.Find(copy.tag).transform, false);
+            // Type move values: 0 free, 1 snapped, 2 being dragged.
+            copy.GetComponent<Draggable>().SetTypeMove(1);
+
+        }
+        else
+        {
+            if (!debug)
+            {
+                this.GetComponent<Draggable>().SetTypeMove(0);
+            }
+
+            // Right click on a copy frees it even in debug mode.
+            if (Input.GetKeyDown(KeyCode.Mouse1))
+            {
+                this.GetComponent<Draggable>().SetTypeMove(0);
+            }
+        }
+
+
+
+
+    }
+    public void OnBeginDrag(PointerEventData eventData)
+    {
+        if (this.name.IndexOf("(") == -1)
+        {
+
+            if (debug)
+            {
+                GameObject[] hair = GameObject.FindGameObjectsWithTag(this.tag);
+                for (int i = 0; i < hair.Length; i++)
+                {
+                    bool cop = hair[i].GetComponent<Draggable>().IsCopyObj();
+                    if (cop)
+                    {
+                        Debug.Log(hair[i].name + " Координаты: " + hair[i].transform.localPosition);
+                        hair[i].GetComponent<Draggable>().SetTypeMove(0);
+                    }
+                }
+            }
+
+            copy = Instantiate(gameObject, transform.position, transform.rotation, parent.transform.parent);
+            copy.GetComponent<Draggable>().SetCopyObj(true);
+            copy.GetComponent<Draggable>().SetOriginObj(this.gameObject);
+            copy.transform.SetParent(GameObject.Find(copy.tag).transform, false);
+
+            transform.position = new Vector3(transform.position.x, transform.position.y, -10);
+        }
+    }
+    public void OnDrag(PointerEventData eventData)
+    {
+        GameObject vector;
+        // Drags the copy made in OnBeginDrag if any, otherwise this object.
+        if (!copy)
+        {
+            vector = this.gameObject;
+        }
+        else
+        {
+            vector = copy;
+        }
+
+        pos = new Vector3(Camera.main.ScreenToWorldPoint(eventData.position).x,
+                                            Camera.main.ScreenToWorldPoint(eventData.position).y,
+                                            vector.transform.position.z);
+        vector.transform.position = pos;
+        vector.transform.localScale = scale;
+        vector.GetComponent<Draggable>().SetTypeMove(2);
+    }
+    public void OnEndDrag(PointerEventData eventData)
+    {
+        GameObject vector;
+        if (!copy)
+        {
+            vector = this.gameObject;
+        }
+        else
+        {
+            vector = copy;
+        }
+        if (!debug)
+        {
+            // Snaps when the drop point's local position is within the DragDrop distance of the
+            // preset position.
+            if (Get2dDistance(vector.transform.localPosition, coord) <= distance)
+            {
+                vector.GetComponent<Draggable>().SetTypeMove(1);
+            }
+            else
+            {
+                vector.GetComponent<Draggable>().SetTypeMove(0);
+            }
+        }
+
+    }
+
+    int isReallyWord(string name, string word)
+    {
+        Regex regex = new Regex(word);
+        return regex.Matches(name).Count;
+    }
+
+
+
+    /// <summary>
+    /// Computed in double; e.g. (0,0) to (3,4) gives 5.
+    /// </summary>
+    double Get2dDistance(Vector2 pos1, Vector2 pos2)
+    {
+        double distance = 0f;
+        distance = Math.Sqrt(Math.Pow(pos2.x - pos1.x, 2) + Math.Pow(pos2.y - pos1.y, 2));
+        return distance;
+    }
+
+    void SetCopyObj(bool b)
+    {
+        originobj = b;
+    }
+    public bool IsCopyObj()
+    {
+        return originobj;
+    }
+
+    public void SetTypeMove(int type)
+    {
+        type_move = type;
+    }
+
+    public int GetTypeMove()
+    {
+        return type_move;
+    }
+
+    void SetOriginObj(GameObject origin)
+    {
+        this.origin = origin;
+    }
+
+    public GameObject GetOriginOjb()
+    {
+        return origin;
+    }
+
+    public Vector2 GetPosition()
+    {
+        return position;
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+        // Needs "girl" and "bg_script" with a DragDrop component in the scene, or Start throws.
+        parent = GameObject.Find("girl");
+        coord = position;
+        distance = GameObject.Find("bg_script").GetComponent<DragDrop>().getDistance();
+        debug = GameObject.Find("bg_script").GetComponent<DragDrop>().isDebug();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Debug mode: arrow keys nudge a dragged copy by 0.1 local units per frame and Left Shift
+        // logs its position and frees it, for finding snap coordinates.
+        if (debug)
+        {
+            GameObject[] hair = GameObject.FindGameObjectsWithTag(this.tag);
+            for (int i = 0; i < hair.Length; i++)
+            {
+                bool cop = hair[i].GetComponent<Draggable>().IsCopyObj();
+
+
+                if (cop && hair[i].GetComponent<Draggable>().GetTypeMove() == 2)
+                {
+                    float modif = 0.1f;
+                    if (Input.GetKeyDown(KeyCode.LeftShift))
+                    {
+                        Debug.Log(hair[i].name + " Координаты: " + hair[i].transform.localPosition);
+                        hair[i].GetComponent<Draggable>().SetTypeMove(0);
+                    }
+
+                    if (Input.GetKey(KeyCode.UpArrow))
+                    {
+                        hair[i].transform.localPosition = new Vector2(hair[i].transform.localPosition.x, hair[i].transform.localPosition.y + modif);
+                    }
+                    if (Input.GetKey(KeyCode.LeftArrow))
+                    {
+                        hair[i].transform.localPosition = new Vector2(hair[i].transform.localPosition.x - modif, hair[i].transform.localPosition.y);
+                    }
+                    if (Input.GetKey(KeyCode.RightArrow))
+                    {
+                        hair[i].transform.localPosition = new Vector2(hair[i].transform.localPosition.x + modif, hair[i].transform.localPosition.y);
+                    }
+                    if (Input.GetKey(KeyCode.DownArrow))
+                    {
+                        hair[i].transform.localPosition = new Vector2(hair[i].transform.localPosition.x, hair[i].transform.localPosition.y - modif);
+                    }
+                }
+            }
+        }
+
+
+    }
+}
