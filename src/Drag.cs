@@ -9,10 +9,8 @@ public class Drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
     private bool dragging;
     private int id;
     private GameObject[] country;
-    public void OnEndDrag(PointerEventData eventData)
+    public void OnBeginDrag(PointerEventData eventData)
     {
-        // Flag values are set the reverse of their handler names: true after the drag ends, false
-        // while dragging.
         dragging = true;
         Debug.Log("Begin");
 
@@ -20,7 +18,7 @@ public class Drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
 
 
 
-    public void OnBeginDrag(PointerEventData eventData)
+    public void OnEndDrag(PointerEventData eventData)
     {
         dragging = false;
         Debug.Log("End");

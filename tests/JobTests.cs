@@ -239,7 +239,11 @@ public class JobTests
         Assert.Equal(-200f, Get("Country-1").localPosition.y, 0.01f);
         Assert.Equal(1440f, Get("Country-2").localPosition.x);
         Assert.Equal(1440f, Get("Country-3").localPosition.x);
+        Assert.True(first.isDragging());
+        Assert.EndsWith("Begin" + Environment.NewLine, log.ToString());
         first.OnEndDrag(at);
+        Assert.False(first.isDragging());
+        Assert.EndsWith("End" + Environment.NewLine, log.ToString());
         Run("drag Country-2 720 100 720 100");
         Assert.Equal(280f + 11 * 720, Get("Country-1").localPosition.x, 0.01f);
         Assert.Equal(1440f + 11 * 720, Get("Country-3").localPosition.x, 0.01f);
