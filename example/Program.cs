@@ -1,7 +1,6 @@
 // The player: does the engine's part for the game in src/ on the stand-in in stubs/UnityEngine. It builds
 // the scenes, runs frames and feeds input from commands typed one a line.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -81,10 +80,10 @@ public static class Player
                 Application.platform = Enum.Parse<RuntimePlatform>(w[1]);
                 break;
             case "show":
-                Show(Engine.objects.Where(o => o.name == w[1]));
+                Show(Engine.objects.Where(o => o.name == w[1]).ToArray());
                 break;
             case "find":
-                Show(Engine.objects.Where(o => o.tag == w[1]));
+                Show(Engine.objects.Where(o => o.tag == w[1]).ToArray());
                 break;
             case "pref":
                 Console.WriteLine(PlayerPrefs.GetInt(w[1], 0));
@@ -118,7 +117,7 @@ public static class Player
         dragged.GetComponent<IEndDragHandler>()?.OnEndDrag(new PointerEventData { position = to });
     }
 
-    static void Show(IEnumerable<GameObject> found)
+    static void Show(GameObject[] found)
     {
         foreach (var o in found)
         {
@@ -126,7 +125,7 @@ public static class Player
             var sprite = o.GetComponent<Image>()?.sprite;
             Console.WriteLine($"{o.name} tag={o.tag} position={t.position} local={t.localPosition} scale={t.localScale}" + (sprite ? " sprite=" + sprite.name : ""));
         }
-        if (!found.Any())
+        if (found.Length == 0)
             Console.WriteLine("none");
     }
 }

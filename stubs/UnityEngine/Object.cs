@@ -63,7 +63,8 @@ namespace UnityEngine
         {
             component.gameObject = this;
             components.Add(component);
-            Engine.Call(component, "Awake");
+            if (component is MonoBehaviour)
+                Engine.Call(component, "Awake");
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
