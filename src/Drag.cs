@@ -35,17 +35,16 @@ public class Drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
         {
             if (id + 1 < country.Length)
             {
-                // Adds half a screen width each drag event, so neighbours keep moving right while
-                // dragging.
-                country[id + 1].transform.localPosition = new Vector2(country[id + 1].transform.localPosition.x + (Screen.width / 2), country[id + 1].transform.localPosition.y);
+                // Neighbours are held half a screen width either side of the dragged item.
+                country[id + 1].transform.localPosition = new Vector2(transform.localPosition.x + (Screen.width / 2), country[id + 1].transform.localPosition.y);
             }
         }
         else
         {
-            country[id - 1].transform.localPosition = new Vector2(country[id - 1].transform.localPosition.x + (Screen.width / 2), country[id - 1].transform.localPosition.y);
+            country[id - 1].transform.localPosition = new Vector2(transform.localPosition.x - (Screen.width / 2), country[id - 1].transform.localPosition.y);
             if (id + 1 < country.Length)
             {
-                country[id + 1].transform.localPosition = new Vector2(country[id + 1].transform.localPosition.x + (Screen.width / 2), country[id + 1].transform.localPosition.y);
+                country[id + 1].transform.localPosition = new Vector2(transform.localPosition.x + (Screen.width / 2), country[id + 1].transform.localPosition.y);
             }
         }
 
@@ -62,9 +61,10 @@ public class Drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
     void Start()
     {
         country = GameObject.FindGameObjectsWithTag("MenuCountry");
+        // The tag search has no set order, so the items are put in layout order, left to right.
+        System.Array.Sort(country, (a, b) => a.transform.localPosition.x.CompareTo(b.transform.localPosition.x));
         for (int i = 0; i < country.Length; i++)
         {
-            // Index depends on FindGameObjectsWithTag order, which is not guaranteed stable.
             if (country[i] == this.gameObject)
             {
                 id = i;

@@ -83,7 +83,8 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     }
     public void OnBeginDrag(PointerEventData eventData)
     {
-        if (this.name.IndexOf("(") == -1)
+        // The press has already made a copy in OnMouseDown; that copy is dragged, not a second one.
+        if (this.name.IndexOf("(") == -1 && (!copy || copy.GetComponent<Draggable>().GetTypeMove() != 1))
         {
 
             if (debug)
@@ -230,7 +231,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
                 bool cop = hair[i].GetComponent<Draggable>().IsCopyObj();
 
 
-                if (cop && hair[i].GetComponent<Draggable>().GetTypeMove() == 2)
+                if (cop && hair[i] == this.gameObject && hair[i].GetComponent<Draggable>().GetTypeMove() == 2)
                 {
                     float modif = 0.1f;
                     if (Input.GetKeyDown(KeyCode.LeftShift))

@@ -52,9 +52,8 @@ public class HorizontScroll : MonoBehaviour
             {
                 if (ImageSelected + 1 < bttnLength)
                 {
-                    // Moves the neighbour's local position toward the center's world position,
-                    // mixing coordinate spaces.
-                    bttn[ImageSelected + 1].transform.localPosition = Vector2.Lerp(bttn[ImageSelected + 1].transform.localPosition, center.transform.position, Time.deltaTime * 5f);
+                    // The neighbour is held two screen widths right of the selected button, as below.
+                    bttn[ImageSelected + 1].transform.localPosition = Vector2.Lerp(bttn[ImageSelected + 1].transform.localPosition, new Vector2(bttn[ImageSelected].transform.localPosition.x + (Screen.width*2), center.transform.localPosition.y), Time.deltaTime * 5f);
                 }
             }
             else

@@ -174,6 +174,8 @@ public class JobTests
         Assert.Equal(new Vector3(300, 150, 17), Get("hair-1(Clone)").localPosition);
         Run("drag \"hair-1(Clone)\" 1020 510 300 500", "frames 60");
         Assert.Null(Get("hair-1(Clone)"));
+        Run("click hair-1", "drag hair-1 220 360 300 500", "frames 150");
+        Assert.Equal("", Worn());
     }
 
     [Fact]
@@ -207,7 +209,7 @@ public class JobTests
         var copy = Get("hair-1(Clone)");
         Assert.Equal(300f, copy.localPosition.x, 0.01f);
         Run("key RightArrow 5");
-        Assert.True(copy.localPosition.x > 301);
+        Assert.Equal(300.5f, copy.localPosition.x, 0.01f);
         var logged = "hair-1(Clone) Координаты: " + copy.localPosition;
         Run("key LeftShift", "frames 30");
         Assert.Contains(logged, log.ToString());
@@ -237,7 +239,7 @@ public class JobTests
         first.OnDrag(at);
         Assert.Equal(280f, Get("Country-1").localPosition.x, 0.01f);
         Assert.Equal(-200f, Get("Country-1").localPosition.y, 0.01f);
-        Assert.Equal(1440f, Get("Country-2").localPosition.x);
+        Assert.Equal(1000f, Get("Country-2").localPosition.x, 0.01f);
         Assert.Equal(1440f, Get("Country-3").localPosition.x);
         Assert.True(first.isDragging());
         Assert.EndsWith("Begin" + Environment.NewLine, log.ToString());
@@ -245,14 +247,15 @@ public class JobTests
         Assert.False(first.isDragging());
         Assert.EndsWith("End" + Environment.NewLine, log.ToString());
         Run("drag Country-2 720 100 720 100");
-        Assert.Equal(280f + 11 * 720, Get("Country-1").localPosition.x, 0.01f);
-        Assert.Equal(1440f + 11 * 720, Get("Country-3").localPosition.x, 0.01f);
+        Assert.Equal(-720f, Get("Country-1").localPosition.x, 0.01f);
+        Assert.Equal(720f, Get("Country-3").localPosition.x, 0.01f);
     }
 
     [Fact]
     public void Carousel_eases_the_button_nearest_the_centre_to_it()
     {
-        Run("load \"Main Menu\"");
+        Run("load \"Main Menu\"", "frames 60");
+        Assert.Equal(2 * 1440f, Get("Slide-2").localPosition.x, 1f);
         Get("Slide-1").localPosition = new Vector3(-2000, 0);
         Get("Slide-2").localPosition = new Vector3(300, 0);
         Run("frames 120");
