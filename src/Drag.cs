@@ -28,8 +28,7 @@ public class Drag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
     public void OnDrag(PointerEventData eventData)
     {
         // Follows the pointer on x only; y stays fixed.
-        Vector2 navinormal = new Vector2(Camera.main.ScreenToWorldPoint(eventData.position).x, transform.position.y);
-        transform.position = navinormal;
+        transform.position = new Vector2(Camera.main.ScreenToWorldPoint(eventData.position).x, transform.position.y);
 
         if (id == 0)
         {
