@@ -127,12 +127,10 @@ public class ChangeSlider : MonoBehaviour
             }
 
 
-            GameObject btns = GameObject.Find(btn + "" + (i + 1));
-            bimg[i] = btns.GetComponent<Button>().image.sprite;
+            bimg[i] = GameObject.Find(btn + (i + 1)).GetComponent<Button>().image.sprite;
         }
 
-        GameObject temp = GameObject.Find(btn + "" + 1);
-        temp.GetComponent<Button>().image.sprite = img[id];
+        GameObject.Find(btn + 1).GetComponent<Button>().image.sprite = img[id];
     }
 
     /// <summary>
@@ -147,8 +145,7 @@ public class ChangeSlider : MonoBehaviour
             Debug.unityLogger.LogError("ERROR", "Слайдер с id = " + ids + " не найден!");
             return;
         }
-        // Uses non-short-circuit &, but both operands are plain bools so the result is the same.
-        if (id != ids & !triger)
+        if (id != ids && !triger)
         {
             active = true;
             this.ids = ids;
@@ -188,10 +185,9 @@ public class ChangeSlider : MonoBehaviour
 
             if (!triger)
             {
-                float newx = 0f;
                 // Frame-rate-scaled lerp eases in, so it never lands exactly and finishes on the
                 // 0.1 threshold below.
-                newx = Mathf.Lerp(act.x, outs.x, Time.deltaTime * smoothTime);
+                float newx = Mathf.Lerp(act.x, outs.x, Time.deltaTime * smoothTime);
                 list[id].transform.position = new Vector3(newx, act.y, act.z);
                 if (Math.Abs(act.x - outs.x) <= 0.1f)
                 {
@@ -201,8 +197,7 @@ public class ChangeSlider : MonoBehaviour
 
             if (triger)
             {
-                float newx = 0f;
-                newx = Mathf.Lerp(noact.x, start.x, Time.deltaTime * smoothTime);
+                float newx = Mathf.Lerp(noact.x, start.x, Time.deltaTime * smoothTime);
                 list[ids].transform.position = new Vector3(newx, noact.y, noact.z);
                 if (Math.Abs(noact.x - start.x) <= 0.1f)
                 {
@@ -232,9 +227,7 @@ public class ChangeSlider : MonoBehaviour
             RectTransform content = GameObject.Find("autoscroll").GetComponent<RectTransform>();
 
             float y = Mathf.Lerp(content.anchoredPosition.y, first, Time.deltaTime * 3);
-            Vector2 neww = new Vector2(content.anchoredPosition.x, y);
-
-            content.anchoredPosition = neww;
+            content.anchoredPosition = new Vector2(content.anchoredPosition.x, y);
 
             if (Math.Abs(content.anchoredPosition.y - first) <= 10f)
             {
@@ -245,8 +238,7 @@ public class ChangeSlider : MonoBehaviour
 
     public void BackMainMenu()
     {
-        GameObject bg = GameObject.Find("bg_script");
-        bg.GetComponent<EventButton>().BackMainMenu();
+        GameObject.Find("bg_script").GetComponent<EventButton>().BackMainMenu();
     }
 
     /// <summary>
