@@ -21,13 +21,13 @@ public class ChangeSlider : MonoBehaviour
     /// </summary>
     private Sprite[] bimg = new Sprite[5];
     private GameObject[] go;
-    private GameObject[] button;
+    private GameObject[] buttons;
     private Vector3 start;
     private Vector3 outs;
     private int id;
     private int ids;
     private bool active;
-    private bool triger;
+    private bool trigger;
     public float smoothTime = 7f;
     private string btn = "menu-btn-";
     /// <summary>
@@ -114,11 +114,11 @@ public class ChangeSlider : MonoBehaviour
 
 
         //Кнопки
-        button = GameObject.FindGameObjectsWithTag("Button");
+        buttons = GameObject.FindGameObjectsWithTag("Button");
 
         // Buttons are assumed to be named "menu-btn-1".."menu-btn-N" with N no larger than img's
         // length.
-        for (int i = 0; i < button.Length; i++)
+        for (int i = 0; i < buttons.Length; i++)
         {
             if (img[i] == null)
             {
@@ -145,12 +145,12 @@ public class ChangeSlider : MonoBehaviour
             Debug.unityLogger.LogError("ERROR", "Слайдер с id = " + ids + " не найден!");
             return;
         }
-        if (id != ids && !triger)
+        if (id != ids && !trigger)
         {
             active = true;
             this.ids = ids;
 
-            foreach (GameObject button in button)
+            foreach (GameObject button in buttons)
             {
                 // Button number is parsed from the name, so "menu-btn-3" gives index 2; a name
                 // that is not prefix plus number throws.
@@ -175,7 +175,7 @@ public class ChangeSlider : MonoBehaviour
     /// Two phases: first lerp the current page to outs, then lerp the target page to start; id
     /// changes only once the second phase finishes.
     /// </summary>
-    private void AinimationChange()
+    private void AnimationChange()
     {
         if (active)
         {
@@ -183,7 +183,7 @@ public class ChangeSlider : MonoBehaviour
             Vector3 noact = list[ids].transform.position;
 
 
-            if (!triger)
+            if (!trigger)
             {
                 // Frame-rate-scaled lerp eases in, so it never lands exactly and finishes on the
                 // 0.1 threshold below.
@@ -191,17 +191,17 @@ public class ChangeSlider : MonoBehaviour
                 list[id].transform.position = new Vector3(newx, act.y, act.z);
                 if (Math.Abs(act.x - outs.x) <= 0.1f)
                 {
-                    triger = true;
+                    trigger = true;
                 }
             }
 
-            if (triger)
+            if (trigger)
             {
                 float newx = Mathf.Lerp(noact.x, start.x, Time.deltaTime * smoothTime);
                 list[ids].transform.position = new Vector3(newx, noact.y, noact.z);
                 if (Math.Abs(noact.x - start.x) <= 0.1f)
                 {
-                    triger = false;
+                    trigger = false;
                     id = ids;
                     active = false;
                 }
@@ -214,7 +214,7 @@ public class ChangeSlider : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        AinimationChange();
+        AnimationChange();
 
         BgShowAnimation();
 
@@ -268,22 +268,22 @@ public class ChangeSlider : MonoBehaviour
 
         if (showbg)
         {
-            float y;
+            float x;
             // First slides the side groups aside; only once right2 is within 1 unit of the panel's
             // spot does the panel itself move 10 units left.
             if (Math.Abs(right2.transform.position.x - changebg.x) >= 1f)
             {
-                y = Mathf.Lerp(left1.transform.position.x, outs.x - 3, Time.deltaTime * 5f);
-                left1.transform.position = new Vector2(y, left1.transform.position.y);
-                y = Mathf.Lerp(right1.transform.position.x, changebg.x, Time.deltaTime * 5f);
-                right1.transform.position = new Vector2(y, right1.transform.position.y);
-                y = Mathf.Lerp(right2.transform.position.x, changebg.x, Time.deltaTime * 5f);
-                right2.transform.position = new Vector2(y, right2.transform.position.y);
+                x = Mathf.Lerp(left1.transform.position.x, outs.x - 3, Time.deltaTime * 5f);
+                left1.transform.position = new Vector2(x, left1.transform.position.y);
+                x = Mathf.Lerp(right1.transform.position.x, changebg.x, Time.deltaTime * 5f);
+                right1.transform.position = new Vector2(x, right1.transform.position.y);
+                x = Mathf.Lerp(right2.transform.position.x, changebg.x, Time.deltaTime * 5f);
+                right2.transform.position = new Vector2(x, right2.transform.position.y);
             }
             else
             {
-                y = Mathf.Lerp(bg.transform.position.x, changebg.x - 10f, Time.deltaTime * 5f);
-                bg.transform.position = new Vector2(y, bg.transform.position.y);
+                x = Mathf.Lerp(bg.transform.position.x, changebg.x - 10f, Time.deltaTime * 5f);
+                bg.transform.position = new Vector2(x, bg.transform.position.y);
 
                 Debug.Log(bg.transform.position.x);
             }
@@ -297,21 +297,21 @@ public class ChangeSlider : MonoBehaviour
         // saved positions.
         if (right2.transform.position.x != right2pos.x)
         {
-            float y;
+            float x;
             if (Math.Abs(bg.transform.position.x - changebg.x) >= 0.1f)
             {
 
-                y = Mathf.Lerp(bg.transform.position.x, changebg.x, Time.deltaTime * 5f);
-                bg.transform.position = new Vector2(y, bg.transform.position.y);
+                x = Mathf.Lerp(bg.transform.position.x, changebg.x, Time.deltaTime * 5f);
+                bg.transform.position = new Vector2(x, bg.transform.position.y);
             }
             else
             {
-                y = Mathf.Lerp(left1.transform.position.x, left1pos.x, Time.deltaTime * 5f);
-                left1.transform.position = new Vector2(y, left1.transform.position.y);
-                y = Mathf.Lerp(right1.transform.position.x, right1pos.x, Time.deltaTime * 5f);
-                right1.transform.position = new Vector2(y, right1.transform.position.y);
-                y = Mathf.Lerp(right2.transform.position.x, right2pos.x, Time.deltaTime * 5f);
-                right2.transform.position = new Vector2(y, right2.transform.position.y);
+                x = Mathf.Lerp(left1.transform.position.x, left1pos.x, Time.deltaTime * 5f);
+                left1.transform.position = new Vector2(x, left1.transform.position.y);
+                x = Mathf.Lerp(right1.transform.position.x, right1pos.x, Time.deltaTime * 5f);
+                right1.transform.position = new Vector2(x, right1.transform.position.y);
+                x = Mathf.Lerp(right2.transform.position.x, right2pos.x, Time.deltaTime * 5f);
+                right2.transform.position = new Vector2(x, right2.transform.position.y);
             }
         }
     }
