@@ -30,14 +30,14 @@ public class DragDrop : MonoBehaviour
 
     void Update()
     {
-        AinimationClothesChange();
+        AnimationClothesChange();
     }
 
     /// <summary>
     /// Runs every frame over copies only. Move states: 0 or 4 glide back and are destroyed, 1
     /// glides into place, and 3 is settled and left alone.
     /// </summary>
-    void AinimationClothesChange()
+    void AnimationClothesChange()
     {
         for (int indexType = 0; indexType < NameType.Length; indexType++)
         {
@@ -53,7 +53,7 @@ public class DragDrop : MonoBehaviour
                     if (typeMove == 0 || typeMove == 4)
                     {
                         Vector2 newPosition = listobj[indexClonObj].transform.position;
-                        GameObject obj_origin = listobj[indexClonObj].GetComponent<Draggable>().GetOriginOjb();
+                        GameObject obj_origin = listobj[indexClonObj].GetComponent<Draggable>().GetOriginObj();
                         if (obj_origin)
                         {
                             Vector2 originPosition = obj_origin.transform.position;
@@ -154,9 +154,7 @@ public class DragDrop : MonoBehaviour
     }
     private double Get2dDistance(Vector2 pos1, Vector2 pos2)
     {
-        double distance = 0;
-        distance = System.Math.Sqrt(System.Math.Pow(pos2.x - pos1.x, 2) + System.Math.Pow(pos2.y - pos1.y, 2));
-        return distance;
+        return System.Math.Sqrt(System.Math.Pow(pos2.x - pos1.x, 2) + System.Math.Pow(pos2.y - pos1.y, 2));
     }
 
     /// <summary>
@@ -186,21 +184,21 @@ public class DragDrop : MonoBehaviour
     void CreateObjectClothes()
     {
         //Parent
-        GameObject objParen = GameObject.Find("GroupClothes");
+        GameObject objParent = GameObject.Find("GroupClothes");
         GameObject obj;
         //Copy images
         for (int k = 0; k < NameType.Length; k++)
         {
             //Copy gameobj
-            obj = Instantiate(objParen) as GameObject;
+            obj = Instantiate(objParent);
             obj.name = NameType[k];
         }
-        //Set parent(objParen) gameobj with childs (obj)
+        //Set parent(objParent) gameobj with childs (obj)
         for (int k = 0; k < NameType.Length; k++)
         {
             obj = GameObject.Find(NameType[k]);
             // Passing false keeps the clone's local layout rather than its world position.
-            obj.transform.SetParent(objParen.transform, false);
+            obj.transform.SetParent(objParent.transform, false);
         }
     }
 

@@ -21,7 +21,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     private double distance;
     private Vector3 pos;
 
-    private bool originobj;
+    private bool isCopy;
     private int type_move;
     private GameObject origin;
     private bool debug;
@@ -37,14 +37,14 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         {
             if (debug)
             {
-                GameObject[] hair = GameObject.FindGameObjectsWithTag(this.tag);
-                for (int i = 0; i < hair.Length; i++)
+                GameObject[] listobj = GameObject.FindGameObjectsWithTag(this.tag);
+                for (int i = 0; i < listobj.Length; i++)
                 {
-                    bool cop = hair[i].GetComponent<Draggable>().IsCopyObj();
+                    bool cop = listobj[i].GetComponent<Draggable>().IsCopyObj();
                     if (cop)
                     {
-                        Debug.Log(hair[i].name + " Координаты: " + hair[i].transform.localPosition);
-                        hair[i].GetComponent<Draggable>().SetTypeMove(0);
+                        Debug.Log(listobj[i].name + " Координаты: " + listobj[i].transform.localPosition);
+                        listobj[i].GetComponent<Draggable>().SetTypeMove(0);
                     }
                 }
             }
@@ -59,7 +59,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
             copy.transform.localScale = scale;
             copy.transform.SetParent(GameObject.Find(copy.tag).transform, false);
-            // Type move values: 0 free, 1 snapped, 2 being dragged.
+            // Type move values: 0 sent back, 1 gliding into place, 2 being dragged, 3 settled.
             copy.GetComponent<Draggable>().SetTypeMove(1);
 
         }
@@ -89,14 +89,14 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
             if (debug)
             {
-                GameObject[] hair = GameObject.FindGameObjectsWithTag(this.tag);
-                for (int i = 0; i < hair.Length; i++)
+                GameObject[] listobj = GameObject.FindGameObjectsWithTag(this.tag);
+                for (int i = 0; i < listobj.Length; i++)
                 {
-                    bool cop = hair[i].GetComponent<Draggable>().IsCopyObj();
+                    bool cop = listobj[i].GetComponent<Draggable>().IsCopyObj();
                     if (cop)
                     {
-                        Debug.Log(hair[i].name + " Координаты: " + hair[i].transform.localPosition);
-                        hair[i].GetComponent<Draggable>().SetTypeMove(0);
+                        Debug.Log(listobj[i].name + " Координаты: " + listobj[i].transform.localPosition);
+                        listobj[i].GetComponent<Draggable>().SetTypeMove(0);
                     }
                 }
             }
@@ -111,46 +111,46 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     }
     public void OnDrag(PointerEventData eventData)
     {
-        GameObject vector;
+        GameObject target;
         // Drags the copy made in OnBeginDrag if any, otherwise this object.
         if (!copy)
         {
-            vector = this.gameObject;
+            target = this.gameObject;
         }
         else
         {
-            vector = copy;
+            target = copy;
         }
 
         pos = new Vector3(Camera.main.ScreenToWorldPoint(eventData.position).x,
                                             Camera.main.ScreenToWorldPoint(eventData.position).y,
-                                            vector.transform.position.z);
-        vector.transform.position = pos;
-        vector.transform.localScale = scale;
-        vector.GetComponent<Draggable>().SetTypeMove(2);
+                                            target.transform.position.z);
+        target.transform.position = pos;
+        target.transform.localScale = scale;
+        target.GetComponent<Draggable>().SetTypeMove(2);
     }
     public void OnEndDrag(PointerEventData eventData)
     {
-        GameObject vector;
+        GameObject target;
         if (!copy)
         {
-            vector = this.gameObject;
+            target = this.gameObject;
         }
         else
         {
-            vector = copy;
+            target = copy;
         }
         if (!debug)
         {
             // Snaps when the drop point's local position is within the DragDrop distance of the
             // preset position.
-            if (Get2dDistance(vector.transform.localPosition, coord) <= distance)
+            if (Get2dDistance(target.transform.localPosition, coord) <= distance)
             {
-                vector.GetComponent<Draggable>().SetTypeMove(1);
+                target.GetComponent<Draggable>().SetTypeMove(1);
             }
             else
             {
-                vector.GetComponent<Draggable>().SetTypeMove(0);
+                target.GetComponent<Draggable>().SetTypeMove(0);
             }
         }
 
@@ -169,18 +169,16 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     /// </summary>
     double Get2dDistance(Vector2 pos1, Vector2 pos2)
     {
-        double distance = 0f;
-        distance = Math.Sqrt(Math.Pow(pos2.x - pos1.x, 2) + Math.Pow(pos2.y - pos1.y, 2));
-        return distance;
+        return Math.Sqrt(Math.Pow(pos2.x - pos1.x, 2) + Math.Pow(pos2.y - pos1.y, 2));
     }
 
     void SetCopyObj(bool b)
     {
-        originobj = b;
+        isCopy = b;
     }
     public bool IsCopyObj()
     {
-        return originobj;
+        return isCopy;
     }
 
     public void SetTypeMove(int type)
@@ -198,7 +196,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         this.origin = origin;
     }
 
-    public GameObject GetOriginOjb()
+    public GameObject GetOriginObj()
     {
         return origin;
     }
@@ -225,36 +223,36 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         // logs its position and frees it, for finding snap coordinates.
         if (debug)
         {
-            GameObject[] hair = GameObject.FindGameObjectsWithTag(this.tag);
-            for (int i = 0; i < hair.Length; i++)
+            GameObject[] listobj = GameObject.FindGameObjectsWithTag(this.tag);
+            for (int i = 0; i < listobj.Length; i++)
             {
-                bool cop = hair[i].GetComponent<Draggable>().IsCopyObj();
+                bool cop = listobj[i].GetComponent<Draggable>().IsCopyObj();
 
 
-                if (cop && hair[i] == this.gameObject && hair[i].GetComponent<Draggable>().GetTypeMove() == 2)
+                if (cop && listobj[i] == this.gameObject && listobj[i].GetComponent<Draggable>().GetTypeMove() == 2)
                 {
                     float modif = 0.1f;
                     if (Input.GetKeyDown(KeyCode.LeftShift))
                     {
-                        Debug.Log(hair[i].name + " Координаты: " + hair[i].transform.localPosition);
-                        hair[i].GetComponent<Draggable>().SetTypeMove(0);
+                        Debug.Log(listobj[i].name + " Координаты: " + listobj[i].transform.localPosition);
+                        listobj[i].GetComponent<Draggable>().SetTypeMove(0);
                     }
 
                     if (Input.GetKey(KeyCode.UpArrow))
                     {
-                        hair[i].transform.localPosition = new Vector2(hair[i].transform.localPosition.x, hair[i].transform.localPosition.y + modif);
+                        listobj[i].transform.localPosition = new Vector2(listobj[i].transform.localPosition.x, listobj[i].transform.localPosition.y + modif);
                     }
                     if (Input.GetKey(KeyCode.LeftArrow))
                     {
-                        hair[i].transform.localPosition = new Vector2(hair[i].transform.localPosition.x - modif, hair[i].transform.localPosition.y);
+                        listobj[i].transform.localPosition = new Vector2(listobj[i].transform.localPosition.x - modif, listobj[i].transform.localPosition.y);
                     }
                     if (Input.GetKey(KeyCode.RightArrow))
                     {
-                        hair[i].transform.localPosition = new Vector2(hair[i].transform.localPosition.x + modif, hair[i].transform.localPosition.y);
+                        listobj[i].transform.localPosition = new Vector2(listobj[i].transform.localPosition.x + modif, listobj[i].transform.localPosition.y);
                     }
                     if (Input.GetKey(KeyCode.DownArrow))
                     {
-                        hair[i].transform.localPosition = new Vector2(hair[i].transform.localPosition.x, hair[i].transform.localPosition.y - modif);
+                        listobj[i].transform.localPosition = new Vector2(listobj[i].transform.localPosition.x, listobj[i].transform.localPosition.y - modif);
                     }
                 }
             }
