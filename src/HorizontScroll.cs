@@ -62,12 +62,12 @@ public class HorizontScroll : MonoBehaviour
                 {
                     // Neighbours are held two screen widths either side of the selected button, in
                     // local units.
-                    Vector2 newx = new Vector2(bttn[ImageSelected].transform.localPosition.x + (Screen.width*2), center.transform.localPosition.y);
-                    bttn[ImageSelected + 1].transform.localPosition = Vector2.Lerp(bttn[ImageSelected + 1].transform.localPosition, newx, Time.deltaTime * 5f);
+                    Vector2 nextPosition = new Vector2(bttn[ImageSelected].transform.localPosition.x + (Screen.width*2), center.transform.localPosition.y);
+                    bttn[ImageSelected + 1].transform.localPosition = Vector2.Lerp(bttn[ImageSelected + 1].transform.localPosition, nextPosition, Time.deltaTime * 5f);
                 }
 
-                Vector2 newx1 = new Vector2(bttn[ImageSelected].transform.localPosition.x - (Screen.width*2), center.transform.localPosition.y);
-                bttn[ImageSelected - 1].transform.localPosition = Vector2.Lerp(bttn[ImageSelected - 1].transform.localPosition, newx1, Time.deltaTime * 5f);
+                Vector2 prevPosition = new Vector2(bttn[ImageSelected].transform.localPosition.x - (Screen.width*2), center.transform.localPosition.y);
+                bttn[ImageSelected - 1].transform.localPosition = Vector2.Lerp(bttn[ImageSelected - 1].transform.localPosition, prevPosition, Time.deltaTime * 5f);
 
 
             }
