@@ -3,9 +3,6 @@ using UnityEngine.SceneManagement;
 
 public class LoadScene : MonoBehaviour
 {
-    public LoadScene()
-    {
-    }
     // Use this for initialization
     void Start()
     {
