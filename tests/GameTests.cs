@@ -9,12 +9,12 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs of shared/JOBS.md, started through the player's scenes and commands.</summary>
-public class JobTests
+/// <summary>The game, started through the player's scenes and commands.</summary>
+public class GameTests
 {
     readonly StringWriter log = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         Console.SetOut(log);
         Scenes.Register();
